@@ -1,0 +1,27 @@
+using UnityEngine;
+
+/// <summary>
+/// Helper for the tutorial cursor animation.
+/// </summary>
+public class CursorTutorial : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+    /// <summary>
+    /// Looks like an animation event callback that starts the drag stage of the tutorial.
+    /// </summary>
+    void CursorArrived() {
+        GameState.main.CursorDrag();
+    }
+
+}
