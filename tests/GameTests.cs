@@ -9,12 +9,13 @@ using Xunit;
 // The engine's stand-in keeps its scene in statics: the tests of this one class run one at a time.
 public class GameTests
 {
-    static Main Begin(float approval = float.NaN) {
+    // Starts the game with every voter at one approval, and waits until the first card lands.
+    static Main Begin(float approval) {
         UnityEngine.Random.InitState(12);
         Main main = Scene.Build();
         Program.Wait(2.5f);
         foreach (Voter v in Voters()) {
-            v.approval = float.IsNaN(approval) ? v.approval : approval;
+            v.approval = approval;
         }
         return main;
     }
@@ -60,7 +61,7 @@ public class GameTests
 
     [Fact]
     public void AShortDragSpringsBackALongOneConfirmsThatSide() {
-        Main main = Begin();
+        Main main = Begin(0f);
         Card card = Newest();
         card.data.yesBudget = 1f;
         card.data.noBudget = -1f;
