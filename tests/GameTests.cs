@@ -192,20 +192,15 @@ public class GameTests
         Assert.Empty(PlayerLoop.Live().OfType<Coriandolo>());
     }
 
-    [Fact]
-    public void EachActiveCardIsDealtOnceAndADelayedOneNotBeforeItsTurn() {
-        Begin(1f);
-        List<CardData> decided = Swipe(15);
-        Assert.Equal(12, decided.Select(d => d.id).Distinct().Count());
-        Assert.All(decided, (d, turn) => Assert.True(d.active && d.delay <= turn));
-    }
-
     [Theory]
     [InlineData(-1f, 8)]
     [InlineData(1f, 15)]
     public void LosingThePresidentialElectionOrEndingTheSecondTermEndsTheGame(float approval, int swipes) {
         Main main = Begin(approval);
-        Swipe(swipes);
+        List<CardData> decided = Swipe(swipes);
+        // Each active card is dealt once, and a delayed one not before its turn.
+        Assert.Equal(decided.Count, decided.Select(d => d.id).Distinct().Count());
+        Assert.All(decided, (d, turn) => Assert.True(d.active && d.delay <= turn));
         if (approval < 0f) {
             Assert.Empty(PlayerLoop.Live().OfType<Coriandolo>());
         }

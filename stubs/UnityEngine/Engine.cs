@@ -88,8 +88,7 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float angularVelocity;
-        public void AddTorque(float torque) { angularVelocity += torque; }
+        public void AddTorque(float torque) { }
     }
 
     /// <summary>An animation clip with an event at its end: length seconds after its object becomes

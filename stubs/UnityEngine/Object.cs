@@ -119,7 +119,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public Transform Find(string name) => children.FirstOrDefault(c => c.gameObject.name == name);
 
