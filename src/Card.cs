@@ -208,7 +208,7 @@ public class Card : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
     public void OnEndDrag(PointerEventData eventData) {
         GameState.cursorState = "";
         
-        if (state != "falling") {
+        if (state != "falling" && state != "entering" && state != "ascending") {
 
             // Past DELTA_CONFIRM either way, the drag confirms No or Yes; any shorter drag springs
             // back.
@@ -333,6 +333,7 @@ public class Card : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
                 if (p0.x <= -DELTA_CONFIRM) {
                     
                     p0.x = -DELTA_CONFIRM;
+                    rectTransform.localPosition = p0;
                     confirmCounter += Time.deltaTime;
                     if (confirmCounter > CONFIRM_TIME) {
                         
@@ -343,6 +344,7 @@ public class Card : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
                     if (p0.x >= DELTA_CONFIRM) {
                         
                         p0.x = DELTA_CONFIRM;
+                        rectTransform.localPosition = p0;
                         confirmCounter += Time.deltaTime;
                         if (confirmCounter > CONFIRM_TIME) {
                             

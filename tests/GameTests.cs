@@ -118,6 +118,8 @@ public class GameTests
         Assert.Equal("falling", card.state);
         Card next = Newest();
         Assert.Equal("entering", next.state);
+        // A drag while the card enters neither stops nor decides it.
+        Program.Do("drag 300");
         Program.Wait(2.5f);
         Assert.DoesNotContain(card, PlayerLoop.Live());
         Assert.Equal("waiting", next.state);
@@ -163,6 +165,10 @@ public class GameTests
         Swipe(1);
         Assert.Equal("ascending", election.state);
         Assert.NotNull(Newest().data);
+        // A drag that ends on the leaving card does not dismiss it again, and it still leaves.
+        election.OnEndDrag(new UnityEngine.EventSystems.PointerEventData());
+        Program.Wait(1f);
+        Assert.DoesNotContain(election, PlayerLoop.Live());
     }
 
     [Theory]
