@@ -226,7 +226,6 @@ public class Card : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
 
     public void Fall() {
         state = "falling";
-        Vector3 edge = Camera.main.ScreenToWorldPoint(new Vector3(0,Screen.height,0));
 
         tweenTime = FALL_TIME;
 
@@ -244,7 +243,6 @@ public class Card : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
     }
     public void Ascend() {
         state = "ascending";
-        Vector3 edge = Camera.main.ScreenToWorldPoint(new Vector3(0,Screen.height,0));
 
         tweenTime = FALL_TIME;
 
@@ -323,7 +321,6 @@ public class Card : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
                     GameState.main.UnPreview();
                 }
                 prevSide = side;
-                rectTransform.localPosition = p0;
                 float v = map(rectTransform.localPosition.x,-DELTA_CONFIRM,DELTA_CONFIRM,-1f,1f);
                 GameState.main.Preview(data,v);
 

@@ -50,9 +50,6 @@ public class Coriandolo : MonoBehaviour
             // Scale x swings between 0.1 and 1, so the piece looks like it flips over.
             float x = GameState.map(v,-1f,1f,.1f,1f);
 
-            Vector3 s = rt.localScale;
-            s.x = x;
-
             rt.localScale = new Vector3(x,1f,1f);
 
             // Destroyed once it passes the bottom edge, half of HEIGHT below centre.

@@ -17,12 +17,6 @@ namespace UnityEngine
         public static int height => 2160;
     }
 
-    public class Camera
-    {
-        public static Camera main = new Camera();
-        public Vector3 ScreenToWorldPoint(Vector3 p) => p;
-    }
-
     public enum KeyCode { LeftArrow, RightArrow }
 
     public static class Input
