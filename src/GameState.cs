@@ -123,9 +123,9 @@ public static class GameState
         icons["yes"] = Resources.Load<Sprite>("Icons/yes");
         icons["no"] = Resources.Load<Sprite>("Icons/no");
 
-        // Inclusive loop loads congress sprites for values 0 to 6; a congress value outside that
-        // has no sprite.
-        for (int i=0;i<=6;i++) {
+        // Inclusive loop loads congress sprites for values 0 to CONGRESS_MAX; a congress value
+        // outside that has no sprite.
+        for (int i=0;i<=GameState.main.CONGRESS_MAX;i++) {
             icons["congress" + i] = Resources.Load<Sprite>("Icons/congress" + i);
             icons["congressIcon" + i] = Resources.Load<Sprite>("Icons/congressIcon" + i);
         }

@@ -271,6 +271,7 @@ public class GameTests
 
     [Fact]
     public void LoadIconsSkipsAndLogsAMissingIcon() {
+        Begin(0f);
         TextWriter console = Console.Out;
         StringWriter log = new StringWriter();
         Console.SetOut(log);
