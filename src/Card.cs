@@ -180,15 +180,15 @@ public class Card : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
         // No dragging during the scripted tweens, so an entering or leaving card cannot be
         // grabbed.
         if (state != "falling" && state != "entering" && state != "ascending") {
-            Vector2 mouse = transform.position;
+            Vector2 position = transform.position;
 
-            mouse.x += eventData.delta.x;
+            position.x += eventData.delta.x;
             // Only the x delta is used, so a drag moves the card horizontally only; y is set in
             // Update.
             side = ( rectTransform.localPosition.x > 0f ) ? 1 : -1;
 
             // just for rotation
-            transform.position = mouse;
+            transform.position = position;
  
             state = "dragging";
 

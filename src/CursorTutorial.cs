@@ -18,7 +18,7 @@ public class CursorTutorial : MonoBehaviour
     }
 
     /// <summary>
-    /// Looks like an animation event callback that starts the drag stage of the tutorial.
+    /// The event at the end of the cursor's animation: starts the drag stage of the tutorial.
     /// </summary>
     void CursorArrived() {
         GameState.main.CursorDrag();
